@@ -1,0 +1,6 @@
+public enum CollectionSkinStatus
+{
+    LOCKED,
+    UNLOCKED,
+    UNLOCKABLE
+}
