@@ -13,8 +13,8 @@ public class CollectionEnemyPanel : MonoBehaviour
 
 
     /// <summary>
-    /// The handler is added on every enable and never removed, so buttons gain one extra
-    /// subscription each time the panel is re-enabled.
+    /// The handler is added on every enable and removed again in OnDisable, so each enable adds
+    /// exactly one.
     /// </summary>
     private void OnEnable()
     {
@@ -30,6 +30,14 @@ public class CollectionEnemyPanel : MonoBehaviour
             m_buttons[i].Initialise();
         }
     }
+    private void OnDisable()
+    {
+        for (int i = 0; i < m_buttons.Count; ++i)
+        {
+            m_buttons[i].OnButtonClicked -= OpenInformation;
+        }
+    }
+
     public void OpenInformation(CollectionEnemyButton button)
     {
         CollectionInformationRoot.SetActive(true);

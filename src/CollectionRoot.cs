@@ -102,7 +102,7 @@ public class CollectionRoot : MonoBehaviour
 
         var saveLvl = SaveManager.GetLastLevelUnocked();
 
-        foreach (var item in EnemyPanel.GetComponentsInChildren<CollectionEnemyButton>())
+        foreach (var item in EnemyPanel.GetComponentsInChildren<CollectionEnemyButton>(true))
         {
             total++;
             if (saveLvl >= item.LevelUnlockTreshold)

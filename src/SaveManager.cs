@@ -206,7 +206,7 @@ public class SaveManager
 				continue;
 
 			var currentLevelInfo = informations[i].Split(new char[] { '[', ']', ':' });
-			if (currentLevelInfo.Length < 3)
+			if (currentLevelInfo.Length < 4)
 				continue;
 
 			var name = currentLevelInfo[1];
