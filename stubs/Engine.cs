@@ -63,7 +63,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => s_objects.FirstOrDefault(g => g.name == name);
 
-        /// <summary>Destroys every object and clears what the stand-ins keep, as a new start of the program.</summary>
+        /// <summary>Destroys every object and clears what the engine keeps, as a new start of the program.</summary>
         public static void Reset()
         {
             s_objects.ForEach(g => g.m_destroyed = true);
@@ -75,8 +75,6 @@ namespace UnityEngine
             Application.platform = Application.OwnPlatform;
             Application.isPlaying = true;
             Social.Boards.Clear();
-            Purchasing.UnityPurchasing.Paid.Clear();
-            Purchasing.UnityPurchasing.Prices.Clear();
             FMODUnity.RuntimeManager.s_buses.Clear();
         }
 
