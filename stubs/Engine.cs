@@ -160,11 +160,8 @@ namespace UnityEngine
             var gameObject = (GameObject)target;
             foreach (var child in gameObject.transform.m_children.ToList())
                 Destroy(child.gameObject);
-            foreach (var part in gameObject.m_components)
-            {
-                Switch(part, false);
-                part.m_destroyed = true;
-            }
+            foreach (var part in gameObject.m_components.ToList())
+                Destroy(part);
             gameObject.m_destroyed = true;
             gameObject.transform.parent = null;
             s_objects.Remove(gameObject);
