@@ -50,7 +50,7 @@ public class CollectionInfoPanel : MonoBehaviour
     public void Open(Sprite sprite, string description, string title, InfoButtonState state, string buttonText, Color SpriteTint)
     {
         ButtonState = state;
-        ButtonText.text = buttonText.ToString();
+        ButtonText.text = buttonText;
         // SoulSymbol and Description are null-checked here only; the skin overload below uses them
         // directly.
         if (SoulSymbol != null)
@@ -124,7 +124,7 @@ public class CollectionInfoPanel : MonoBehaviour
         }
        
         ButtonState = state;
-        ButtonText.text = buttonText.ToString();
+        ButtonText.text = buttonText;
         SoulSymbol.SetActive(state == InfoButtonState.UNLOCK && !ninjaVisualUi.RealCurencyPrice);
 
         Group.alpha = 0.0f;
@@ -206,16 +206,15 @@ public class CollectionInfoPanel : MonoBehaviour
             OnClicAction();
         }
 
-        // A value of 501 falls in the "> 500" band, so the first steps emit 10 particles each.
-        int emissionLeft = 501;
-        yield return EmitFX(emissionLeft);
+        // A value of 501 falls in the "> 500" band, so the first step emits 10 particles.
+        yield return EmitFX(501);
 
         StartCoroutine(CloseCoroutine(0.3f));
     }
 
     /// <summary>
     /// This always runs 30 steps, 0.05 s apart, about 1.5 s in all. The batch size drops through
-    /// each band as particleCount goes down, for example 501 → 451 → 401 …, and each step plays the
+    /// each band as particleCount goes down, for example 501 → 451 → 411 …, and each step plays the
     /// orb sound.
     /// </summary>
     IEnumerator EmitFX(int particleCount)
