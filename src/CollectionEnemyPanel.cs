@@ -25,8 +25,7 @@ public class CollectionEnemyPanel : MonoBehaviour
 
         for (int i = 0; i < m_buttons.Count; ++i)
         {
-            var button = m_buttons[i];
-            button.OnButtonClicked += OpenInformation;
+            m_buttons[i].OnButtonClicked += OpenInformation;
             m_buttons[i].Initialise();
         }
     }
@@ -56,7 +55,7 @@ public class CollectionEnemyPanel : MonoBehaviour
         }
 
         Color tint = button.Status == CollectionSkinStatus.UNLOCKED ? Color.white : Color.black;
-        string resPath = "Mob_Illus/Mob_" + (button.ID);
+        string resPath = "Mob_Illus/Mob_" + button.ID;
         Sprite resSprite = Resources.Load<Sprite>(resPath);
 
         InfoPanel.Open(resSprite, description, "Enemy_" + button.ID + "_Name", InfoButtonState.OK, InfoButtonState.OK.ToString(), tint);

@@ -46,8 +46,7 @@ public class CollectionNinjaPanel : MonoBehaviour
                 if (i == j)
                     continue;
 
-                var other = Visuals[j];
-                visual.Others.Add(other);
+                visual.Others.Add(Visuals[j]);
             }
 
             if (SaveManager.HasSkin(visual.SkinName))
@@ -70,9 +69,7 @@ public class CollectionNinjaPanel : MonoBehaviour
     {
         for(int i  = 0; i < Visuals.Count; ++i)
         {
-
-            var visual = Visuals[i];
-            visual.OnSkinButtonClicked -= OpenInformation;
+            Visuals[i].OnSkinButtonClicked -= OpenInformation;
         }
     }
 

@@ -113,7 +113,7 @@ public class CollectionRoot : MonoBehaviour
 
         CompletionImage.fillAmount = unlocked / (float)total;
         // If both panels have no items, total is 0 and this integer division throws.
-        CompletionText.text = (((100 * unlocked) / total).ToString());
+        CompletionText.text = (100 * unlocked / total).ToString();
     }
 
     public void QuitCollection()

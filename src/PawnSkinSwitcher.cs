@@ -13,7 +13,7 @@ public class PawnSkinSwitcher : MonoBehaviour
         // does not parse gives 0, which shows NinjaVisual.
         int.TryParse(skinSelected.Substring(4), out skinCount);
         NinjaVisual.SetActive(skinCount < 100);
-        NinjetteVisual.SetActive(skinCount < 100 ? false : true);
+        NinjetteVisual.SetActive(skinCount >= 100);
 	}
 
     void Update ()
