@@ -68,10 +68,10 @@ public class SaveManager
 		try
 		{
 			s_SoundEnable = PlayerPrefs.GetInt("Sound", 1) > 0.5f;
-			Bus masterBus = RuntimeManager.GetBus("bus:/SOUND_DESIGN");
-			if (masterBus != null)
+			Bus soundBus = RuntimeManager.GetBus("bus:/SOUND_DESIGN");
+			if (soundBus != null)
 			{
-				masterBus.setMute(!s_SoundEnable);
+				soundBus.setMute(!s_SoundEnable);
 			}
 		}
 		catch (BusNotFoundException e)
@@ -82,10 +82,10 @@ public class SaveManager
 		try
 		{
 			s_musicEnable = PlayerPrefs.GetInt("Music", 1) > 0.5f;
-			Bus masterBus = RuntimeManager.GetBus("bus:/MUSIC");
-			if (masterBus != null)
+			Bus musicBus = RuntimeManager.GetBus("bus:/MUSIC");
+			if (musicBus != null)
 			{
-				masterBus.setMute(!s_musicEnable);
+				musicBus.setMute(!s_musicEnable);
 			}
 		}
 		catch (BusNotFoundException e)
@@ -100,10 +100,10 @@ public class SaveManager
 
 		try
 		{
-			Bus masterBus = RuntimeManager.GetBus("bus:/SOUND_DESIGN");
-			if (masterBus != null)
+			Bus soundBus = RuntimeManager.GetBus("bus:/SOUND_DESIGN");
+			if (soundBus != null)
 			{
-				masterBus.setMute(!s_SoundEnable);
+				soundBus.setMute(!s_SoundEnable);
 			}
 		}
 		catch (BusNotFoundException e)
@@ -118,10 +118,10 @@ public class SaveManager
 
 		try
 		{
-			Bus masterBus = RuntimeManager.GetBus("bus:/MUSIC");
-			if (masterBus != null)
+			Bus musicBus = RuntimeManager.GetBus("bus:/MUSIC");
+			if (musicBus != null)
 			{
-				masterBus.setMute(!s_musicEnable);
+				musicBus.setMute(!s_musicEnable);
 			}
 		}
 		catch (BusNotFoundException e)
@@ -213,13 +213,13 @@ public class SaveManager
 			var score = currentLevelInfo[2];
 			var starCount = currentLevelInfo[3];
 
-			int startParsed = 0;
+			int starCountParsed = 0;
 			int scoreParsed = 0;
 
-			int.TryParse(starCount, out startParsed);
+			int.TryParse(starCount, out starCountParsed);
 			int.TryParse(score, out scoreParsed);
 
-			var newInfo = new LevelSaveInformation(name, scoreParsed, startParsed);
+			var newInfo = new LevelSaveInformation(name, scoreParsed, starCountParsed);
 			m_levelInformations.Add(name, newInfo);
 		}
         
@@ -252,18 +252,18 @@ public class SaveManager
             var score = currentLevelInfo[2];
             var starCount = currentLevelInfo[3];
 
-            int startParsed = 0;
+            int starCountParsed = 0;
             int scoreParsed = 0;
 
-            int.TryParse(starCount, out startParsed);
+            int.TryParse(starCount, out starCountParsed);
             int.TryParse(score, out scoreParsed);
 
-            var newInfo = new LevelSaveInformation(name, scoreParsed, startParsed);
+            var newInfo = new LevelSaveInformation(name, scoreParsed, starCountParsed);
             Debug.Log("info Parsed");
             if (m_levelInformations.ContainsKey(name)) {
                 var localProgress = m_levelInformations[name];
                 m_levelInformations[name].Score = Math.Max(localProgress.Score, scoreParsed);
-                m_levelInformations[name].StarCount = Math.Max(localProgress.StarCount, startParsed);
+                m_levelInformations[name].StarCount = Math.Max(localProgress.StarCount, starCountParsed);
             } else {
                 m_levelInformations.Add(name, newInfo);
             }
