@@ -30,17 +30,17 @@ public class SelectModeSwapBtn : MonoBehaviour
             offset = 1;
 
 
-        RectTransform storyTransform = StoryButton.GetComponent<RectTransform>();
-        RectTransform endlessTransform = EndlessButton.GetComponent<RectTransform>();
+        RectTransform outgoingTransform = StoryButton.GetComponent<RectTransform>();
+        RectTransform incomingTransform = EndlessButton.GetComponent<RectTransform>();
 
-        // When StoryButton is not interactable, Endless is the active mode, so the two transforms
-        // swap roles and the same tween code animates the reverse direction.
+        // When StoryButton is not interactable, Endless is the active mode, so the Endless button
+        // goes out and the Story button comes in.
         bool isEndlessSelected = false;
         if (!StoryButton.interactable)
         {
             isEndlessSelected = true;
-            storyTransform = EndlessButton.GetComponent<RectTransform>();
-            endlessTransform = StoryButton.GetComponent<RectTransform>();
+            outgoingTransform = EndlessButton.GetComponent<RectTransform>();
+            incomingTransform = StoryButton.GetComponent<RectTransform>();
         }
 
         // Both buttons stay disabled for the whole tween so a second click cannot start an
@@ -53,16 +53,16 @@ public class SelectModeSwapBtn : MonoBehaviour
 
         // The incoming button slides in from one button width to the side; offset is -1 for the
         // left button and 1 for the right one.
-        TweenPosition.AddTween(endlessTransform.gameObject, m_finalPosition + offset*new Vector3(endlessTransform.rect.width, 0, 0), m_finalPosition, animTime);
-        TweenPosition.AddTween(storyTransform.gameObject, m_finalPosition, m_finalPosition - new Vector3(endlessTransform.rect.width*offset, 0, 0), animTime);
+        TweenPosition.AddTween(incomingTransform.gameObject, m_finalPosition + offset*new Vector3(incomingTransform.rect.width, 0, 0), m_finalPosition, animTime);
+        TweenPosition.AddTween(outgoingTransform.gameObject, m_finalPosition, m_finalPosition - new Vector3(incomingTransform.rect.width*offset, 0, 0), animTime);
 
-        TweenAlpha.AddTween(endlessTransform.gameObject, 0.0f, 1.0f, animTime);
-        TweenAlpha.AddTween(storyTransform.gameObject, 1.0f, 0.0f, animTime);
+        TweenAlpha.AddTween(incomingTransform.gameObject, 0.0f, 1.0f, animTime);
+        TweenAlpha.AddTween(outgoingTransform.gameObject, 1.0f, 0.0f, animTime);
 
         yield return new WaitForSeconds(animTime);
 
-        // Only the button for the mode that is now hidden stays clickable, and its raycastTarget
-        // is set along with it.
+        // Only the button that has just come in stays clickable, and its raycastTarget is set
+        // along with it.
         StoryButton.interactable = isEndlessSelected;
         StoryButton.GetComponent<Image>().raycastTarget =  isEndlessSelected;
 
